@@ -14,6 +14,9 @@ using MathNet.Numerics.Statistics;
 
 namespace ToolConnect
 {
+    public delegate void updatetextbox(Boolean state, TextBox textbox);
+    public delegate void updateProgressbar2(Boolean state, ProgressBar progressbar);
+
     /// <summary>
     /// Form that runs the normalized cross-correlation over every experimental set and writes the
     /// connectivity matrices, correlograms and a parameter log.

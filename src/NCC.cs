@@ -618,9 +618,11 @@ namespace ToolConnect
                     int number_bins = (int)Math.Truncate((double)n_samples / (double)bin_samples);
 
 
-                    // Only sets whose first file is text reach the correlation step.
+                    // Text sets go to compute_cross_time_2, binary sets to compute_cross_time.
                     if (file_recording_type == 0)
                         compute_cross_time_2(e, (int)required_bin_size_to_count_as_one, high_minimum_firing_rate, t, silenti, number_bins, bin_samples, address, number_of_non_silent_electrodes, n, low_minimum_firing_rate, n_samples, electrodes_numbers, to_sort_electrodes, non_silent, range_to_look_for_correlation_peak, n_thresh);
+                    else
+                        compute_cross_time(e, (int)required_bin_size_to_count_as_one, high_minimum_firing_rate, t, silenti, number_bins, bin_samples, address, number_of_non_silent_electrodes, n, low_minimum_firing_rate, n_samples, electrodes_numbers, to_sort_electrodes, non_silent, range_to_look_for_correlation_peak, n_thresh);
 
 
                     if (backgroundWorker1.CancellationPending)

@@ -317,5 +317,24 @@ namespace ToolConnect.Tests
             Assert.Equal(peak_3_5, symmetric[4 * electrodes + 2], 9);
             Assert.Equal(2, symmetric.Count(value => value != 0));
         }
+
+        [Fact]
+        public void NCC_correlates_binary_sets_by_coincidences_over_the_geometric_mean()
+        {
+            string set_folder = write_set("exp1", ".bin", 100, three_trains);
+            compute(open("NCC"), "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1");
+
+            // 3 and 5 coincide 4 times at lag -2 and never elsewhere: 4 / sqrt(4 * 4) = 1 there,
+            // 0 at the other 10 lags, so the largest deviation from the mean is 1 - 1/11. 8
+            // coincides with neither, a flat correlogram, so 0 at lag -5.
+            string results = Path.Combine(set_folder, "NormCorr_TD_0.1-1-5msec", "NormCorrset1");
+            double[] symmetric = read_doubles(Path.Combine(results, "CC_Symmetric.bin"));
+            int[] delay = read_ints(Path.Combine(results, "Delay.bin"));
+            Assert.Equal(10.0 / 11, symmetric[2 * electrodes + 4], 12);
+            Assert.Equal(10.0 / 11, symmetric[4 * electrodes + 2], 12);
+            Assert.Equal(2, symmetric.Count(value => value != 0));
+            Assert.Equal(-2, delay[2 * electrodes + 4]);
+            Assert.Equal(-5, delay[2 * electrodes + 7]);
+        }
     }
 }

@@ -671,9 +671,7 @@ namespace ToolConnect{
                                 {
                                     if (v_all[lv] != 0) second -= (double)v_all[lv] / (double)temp * Math.Log((double)v_all[lv] / (double)temp, 2); //calcolo l'entropia
                                 }
-                                // The count goes to the cell with the two indices swapped relative
-                                // to the p_value cell it is compared against.
-                                if (p_value[nzelid[ialllfile2] + nzelid[ialllfile] * lent] >= second){
+                                if (p_value[nzelid[ialllfile] + nzelid[ialllfile2] * lent] >= second){
                                     countctr[nzelid[ialllfile] + nzelid[ialllfile2] * lent]++;}
                             }
                             try

@@ -336,5 +336,21 @@ namespace ToolConnect.Tests
             Assert.Equal(-2, delay[2 * electrodes + 4]);
             Assert.Equal(-5, delay[2 * electrodes + 7]);
         }
+
+        [Fact]
+        public void JE_counts_each_surrogate_against_the_entropy_of_its_own_cell()
+        {
+            // Electrode 5 fires 1, 2, ..., 50 bins after each spike of 3: one delay per bin, the
+            // largest entropy 50 delays can have, so no surrogate of 5 can exceed it. 3 never
+            // fires within 51 bins after 5, an entropy of 0 in the opposite cell.
+            int[] train_3 = Enumerable.Range(1, 50).Select(i => 200 * i).ToArray();
+            int[] train_5 = Enumerable.Range(1, 50).Select(i => 201 * i).ToArray();
+            string set_folder = write_set("exp1", ".txt", 10100, new Dictionary<int, int[]> { { 3, train_3 }, { 5, train_5 } });
+
+            compute(open("JE"), "textBox2", "1000", "textBox3", "1", "textBox1", "0.1", "textBox4", "51", "textBox5", "5");
+
+            int[] counts = read_ints(Path.Combine(set_folder, "JE1000Hz-1msec", "p_value.bin"));
+            Assert.Equal(5, counts[4 * electrodes + 2]);
+        }
     }
 }

@@ -341,11 +341,12 @@ namespace ToolConnect{
                             // always means "nothing stored" and compaction can drop it.
                             del = (int.Parse(io3.ReadLine()) - 1) / bincoeff + 1; //mi copio il primo
                             peakval[nz_element_per_file[l]] = del;
+                            bincount = del;
                             for (int j = 1; j < nzdlen[l]; j++)
                             {
                                 del = (int.Parse(io3.ReadLine()) - 1) / bincoeff + 1;
-                                // A spike whose bin equals bincount, the last bin written in this
-                                // loop, leaves its slot at zero. Those slots disappear when
+                                // A spike whose bin equals bincount, the last bin stored for this
+                                // train, leaves its slot at zero. Those slots disappear when
                                 // peakval is compacted.
                                 if (del != bincount)
                                 {
@@ -363,6 +364,7 @@ namespace ToolConnect{
                             io3.ReadInt32(); //skip the number of peaks
                             del = (io3.ReadInt32() - 1) / bincoeff + 1; //mi copio il primo
                             peakval[nz_element_per_file[l]] = del;
+                            bincount = del;
                             for (int j = 1; j < nzdlen[l]; j++)
                             {
                                 del = (io3.ReadInt32() - 1) / bincoeff + 1;

@@ -352,5 +352,21 @@ namespace ToolConnect.Tests
             int[] counts = read_ints(Path.Combine(set_folder, "JE1000Hz-1msec", "p_value.bin"));
             Assert.Equal(5, counts[4 * electrodes + 2]);
         }
+
+        [Fact]
+        public void JE_merges_a_repeat_of_a_trains_first_bin_in_text_and_binary_sets()
+        {
+            // With 2 ms bins at 1000 Hz, samples 9 and 10 both lie in bin 5: electrode 3 has bins
+            // 5, 15, 25 and electrode 5 bins 7, 17, 28, so the delays are 2, 2 and 3.
+            Dictionary<int, int[]> pair = new Dictionary<int, int[]> { { 3, new[] { 9, 10, 29, 49 } }, { 5, new[] { 13, 33, 55 } } };
+            string text_set = write_set("exp1", ".txt", 1000, pair);
+            string binary_set = write_set("exp2", ".bin", 1000, pair);
+
+            compute(open("JE"), "textBox2", "1000", "textBox3", "2", "textBox1", "0.1", "textBox4", "10", "textBox5", "0");
+
+            double entropy = -(2.0 / 3 * Math.Log(2.0 / 3, 2) + 1.0 / 3 * Math.Log(1.0 / 3, 2));
+            foreach (string set_folder in new[] { text_set, binary_set })
+                Assert.Equal(entropy, read_doubles(Path.Combine(set_folder, "JE1000Hz-2msec", "JE.bin"))[4 * electrodes + 2], 12);
+        }
     }
 }

@@ -879,7 +879,7 @@ namespace ToolConnect
 
                 // Same binning and duplicate merging as compute_cross_time_2, reading int32 values
                 // instead of lines.
-                required_bin_size_to_count_as_one_copy = (reader_all_recording_electrodes.ReadInt32() - 1) / bin_samples;
+                required_bin_size_to_count_as_one_copy = (reader_all_recording_electrodes.ReadInt32() - 1) / bin_samples + 1;
                 final_spike_train[beg_ic[j]] = required_bin_size_to_count_as_one_copy;
                 array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
 
@@ -888,7 +888,7 @@ namespace ToolConnect
                 for (int ii = 1; ii < array_spiking_activity[j]; ii++)
                 {
 
-                    required_bin_size_to_count_as_one_copy = (reader_all_recording_electrodes.ReadInt32() - 1) / bin_samples;
+                    required_bin_size_to_count_as_one_copy = (reader_all_recording_electrodes.ReadInt32() - 1) / bin_samples + 1;
 
                     if (required_bin_size_to_count_as_one_copy != array_spiking_activity_copy)
                     {
@@ -1485,8 +1485,8 @@ namespace ToolConnect
 
 
                 // Spike samples are taken as 1-based. With bin_samples 10, samples 1 to 10 map to
-                // bin 0 and sample 11 to bin 1.
-                required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples;
+                // bin 1 and sample 11 to bin 2.
+                required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
                 final_spike_train[beg_ic[j]] = required_bin_size_to_count_as_one_copy;
                 array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
 
@@ -1495,12 +1495,11 @@ namespace ToolConnect
                 for (int ii = 1; ii < array_spiking_activity[j]; ii++)
                 {
 
-                    required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples;
+                    required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
 
                     // Only the first spike of each bin is stored; the others leave a 0 in the
                     // buffer, which nonzeros removes later. This relies on the spikes in the file
-                    // ascending. Zero also marks the gaps, so a spike in bin 0 is removed with
-                    // them.
+                    // ascending. Bins start at 1, so zero only marks the gaps.
                     if (required_bin_size_to_count_as_one_copy != array_spiking_activity_copy)
                     {
 

@@ -368,5 +368,22 @@ namespace ToolConnect.Tests
             foreach (string set_folder in new[] { text_set, binary_set })
                 Assert.Equal(entropy, read_doubles(Path.Combine(set_folder, "JE1000Hz-2msec", "JE.bin"))[4 * electrodes + 2], 12);
         }
+
+        [Fact]
+        public void NCC_keeps_a_spike_in_the_first_bin_in_text_and_binary_sets()
+        {
+            // Electrode 3's first spike lies in the first bin and coincides with 5's at lag -2.
+            Dictionary<int, int[]> pair = new Dictionary<int, int[]> { { 3, new[] { 1, 31, 51, 71 } }, { 5, new[] { 3, 33, 53, 73 } } };
+            string text_set = write_set("exp1", ".txt", 100, pair);
+            string binary_set = write_set("exp2", ".bin", 100, pair);
+
+            compute(open("NCC"), "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1");
+
+            // Four coincidences of two 4-spike trains, as in three_trains; binary sets take
+            // 4 / sqrt(4 * 4) less the mean of the correlogram.
+            string results = Path.Combine("NormCorr_TD_0.1-1-5msec", "NormCorrset1", "CC_Symmetric.bin");
+            Assert.Equal(peak_3_5, read_doubles(Path.Combine(text_set, results))[2 * electrodes + 4], 9);
+            Assert.Equal(10.0 / 11, read_doubles(Path.Combine(binary_set, results))[2 * electrodes + 4], 12);
+        }
     }
 }

@@ -112,7 +112,7 @@ namespace ToolConnect
             this.textBox3.Name = "textBox3";
             this.textBox3.Size = new System.Drawing.Size(165, 22);
             this.textBox3.TabIndex = 98;
-            this.textBox3.Text = "0,3";
+            this.textBox3.Text = "0.3";
             // 
             // textBox2
             // 
@@ -227,7 +227,7 @@ namespace ToolConnect
             this.textBox1.Name = "textBox1";
             this.textBox1.Size = new System.Drawing.Size(168, 22);
             this.textBox1.TabIndex = 112;
-            this.textBox1.Text = "0,1";
+            this.textBox1.Text = "0.1";
             // 
             // label1
             // 

@@ -385,5 +385,17 @@ namespace ToolConnect.Tests
             Assert.Equal(peak_3_5, read_doubles(Path.Combine(text_set, results))[2 * electrodes + 4], 9);
             Assert.Equal(10.0 / 11, read_doubles(Path.Combine(binary_set, results))[2 * electrodes + 4], 12);
         }
+
+        [Fact]
+        public void JE_runs_with_its_default_bin_and_rate()
+        {
+            write_set("exp1", ".txt", 1000, new Dictionary<int, int[]> { { 3, new[] { 10, 30, 50, 70 } }, { 5, new[] { 12, 32, 52, 75 } } });
+
+            compute(open("JE"));
+
+            string[] log = File.ReadAllLines(Path.Combine(root, "Log_JE.txt"));
+            Assert.Equal("Bin size (ms)\t\t\t\t0.3", log[2]);
+            Assert.Equal("minimum mean firing rate (spike/s)\t0.1", log[4]);
+        }
     }
 }

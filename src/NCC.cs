@@ -324,6 +324,18 @@ namespace ToolConnect
 
 
         /// <summary>
+        /// The threshold n of "Thresholded CM" can be entered while the box is checked.
+        /// </summary>
+        private void checkBox2_CheckedChanged(object sender, EventArgs e)
+        {
+            label17.Visible = checkBox2.Checked;
+            textBox12.Visible = checkBox2.Checked;
+        }
+
+
+
+
+        /// <summary>
         /// Runs after success, cancellation or an exception alike, since e is not examined.
         /// </summary>
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -2217,6 +2229,7 @@ namespace ToolConnect
             this.checkBox2.TabIndex = 57;
             this.checkBox2.Text = "Thresholded CM\r\n";
             this.checkBox2.UseVisualStyleBackColor = false;
+            this.checkBox2.CheckedChanged += new System.EventHandler(this.checkBox2_CheckedChanged);
             // 
             // label10
             // 

@@ -397,5 +397,20 @@ namespace ToolConnect.Tests
             Assert.Equal("Bin size (ms)\t\t\t\t0.3", log[2]);
             Assert.Equal("minimum mean firing rate (spike/s)\t0.1", log[4]);
         }
+
+        [Fact]
+        public void NCC_shows_the_threshold_n_while_thresholded_CM_is_checked()
+        {
+            write_set("exp1", ".txt", 100, three_trains);
+            Form ncc = open("NCC");
+            CheckBox thresholded = control<CheckBox>(ncc, "checkBox2");
+
+            thresholded.Checked = true;
+            Assert.True(control<TextBox>(ncc, "textBox12").Visible);
+            Assert.True(control<Label>(ncc, "label17").Visible);
+            thresholded.Checked = false;
+            Assert.False(control<TextBox>(ncc, "textBox12").Visible);
+            Assert.False(control<Label>(ncc, "label17").Visible);
+        }
     }
 }

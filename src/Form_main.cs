@@ -89,6 +89,7 @@ namespace ToolConnect
             }
             catch
             {
+                // Not the expected layout: the list stays empty and correct_folder_selected 0.
             }
         }
 

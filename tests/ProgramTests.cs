@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ToolConnect;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,14 +33,14 @@ namespace ToolConnect.Tests
         }
 
         /// <summary>
-        /// Writes root/experiment/recording/set1 with one file per electrode 1..count, named
+        /// Writes root/experiment/recording/set1 with one file per electrode 1..60, named
         /// set_<n> plus extension; electrodes not in spikes have no spike.
         /// </summary>
-        string write_set(string experiment, string extension, int n_samples, Dictionary<int, int[]> spikes, int count = electrodes)
+        string write_set(string experiment, string extension, int n_samples, Dictionary<int, int[]> spikes)
         {
             string set_folder = Path.Combine(root, experiment, "recording", "set1");
             Directory.CreateDirectory(set_folder);
-            for (int electrode = 1; electrode <= count; electrode++)
+            for (int electrode = 1; electrode <= electrodes; electrode++)
             {
                 int[] train;
                 if (!spikes.TryGetValue(electrode, out train)) train = new int[0];

@@ -169,12 +169,25 @@ namespace ToolConnect.Tests
             Assert.Equal("", main.textBox2.Text);
         }
 
+        /// <summary>
+        /// Opened full window, every control of the analysis window, shown or not, lies within its
+        /// client area.
+        /// </summary>
+        static void fits_the_main_window(Form window)
+        {
+            Assert.Equal(FormWindowState.Maximized, window.WindowState);
+            foreach (Control item in window.Controls)
+                Assert.True(window.ClientRectangle.Contains(item.Bounds), item.Name + " " + item.Bounds + " lies outside " + window.ClientRectangle);
+        }
+
         [Fact]
         public void Window_commands_set_the_flag_and_lay_out_the_analysis_windows()
         {
             write_set("exp1", ".txt", 1000, new Dictionary<int, int[]>());
             Form je = open("JE");
+            fits_the_main_window(je);
             Form ncc = open("NCC");
+            fits_the_main_window(ncc);
             Assert.Same(main, ((JE)je).form);
             Assert.Same(main, ((NCC)ncc).form);
 

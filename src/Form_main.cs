@@ -301,7 +301,7 @@ namespace ToolConnect
             this.IsMdiContainer = true;
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "Form_main";
-            this.Text = "ToolConnect";
+            this.Text = "Program";
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
             this.panel1.ResumeLayout(false);

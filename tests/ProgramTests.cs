@@ -17,7 +17,7 @@ namespace ToolConnect.Tests
     public class ProgramTests : IDisposable
     {
         const int electrodes = 60;
-        readonly string root = Path.Combine(Path.GetTempPath(), "toolconnect-" + Guid.NewGuid().ToString("N"));
+        readonly string root = Path.Combine(Path.GetTempPath(), "program-" + Guid.NewGuid().ToString("N"));
         readonly Form_main main = new Form_main();
 
         public ProgramTests()

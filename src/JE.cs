@@ -26,6 +26,12 @@ namespace ToolConnect{
         /// Sorted electrode numbers of the set processed most recently, written to the log.
         /// </summary>
         private int[] id_el;
+
+        /// <summary>
+        /// Jitters the surrogates. One generator serves them all, since generators made within
+        /// the same clock tick share a seed and repeat the same jitter.
+        /// </summary>
+        private Random rnd = new Random();
  
                 
         /// <summary>
@@ -456,7 +462,8 @@ namespace ToolConnect{
 
                             // The first reference spike only pairs with target spikes strictly
                             // later than it. Later reference spikes also accept a delay of zero.
-                            for (; peakval[tot] <= peakval[second_file_pos]; tot++) ; //aspetto che il tempo del picco del primo tren superi quello del 2
+                            // The scan stops at the end of the target train.
+                            for (; tot < first_per_file[ialllfile] + pos2fileid && peakval[tot] <= peakval[second_file_pos]; tot++) ; //aspetto che il tempo del picco del primo tren superi quello del 2
                             // The loop ends when the target train runs out, or when tot is moved
                             // to its end because the reference train ran out.
                             while (tot < first_per_file[ialllfile] + pos2fileid)
@@ -553,10 +560,9 @@ namespace ToolConnect{
                         {
                             
                             
-                            Random rnd = new Random();
-                            int[] second_block = new int[100];
+                            int[] second_block = new int[nzdlen[ialllfile2]];
                             int ss = 0;
-                            peakval[first_per_file[ialllfile2]] = rnd.Next(perm[0] - 20, perm[0] + 20);
+                            peakval[first_per_file[ialllfile2]] = rnd.Next(perm[0] - 20, perm[0] + 21);
                             dc[0] = peakval[first_per_file[ialllfile2]];
                             for (int l = first_per_file[ialllfile2] + 1; l < nzdlen[ialllfile2] + first_per_file[ialllfile2]; l++)
                             {
@@ -581,7 +587,7 @@ namespace ToolConnect{
                                         }
                                         if (yu == 1)
                                         {
-                                            peakval[l] = rnd.Next(perm[l - first_per_file[ialllfile2]] - 20, perm[l - first_per_file[ialllfile2]] + 20);
+                                            peakval[l] = rnd.Next(perm[l - first_per_file[ialllfile2]] - 20, perm[l - first_per_file[ialllfile2]] + 21);
                                             dc[l - first_per_file[ialllfile2]] = peakval[l];
                                             yu = 0;
                                         }
@@ -594,7 +600,7 @@ namespace ToolConnect{
                                 else
                                 {
                                     // A gap of 20 bins or more ends the run.
-                                    second_block = new int[100];
+                                    second_block = new int[nzdlen[ialllfile2]];
                                     ss = 0;
                                 }
                             }
@@ -625,7 +631,7 @@ namespace ToolConnect{
                                 if (tot == second_file_pos) continue; //nel caso il primo file per caso sia uno di quelli zero
                                 for (int ll = 0; ll < max_range; ll++) v_all[ll] = 0;
 
-                                for (; peakval[tot] <= peakval[second_file_pos]; tot++) ; //aspetto che il tempo del picco del primo tren superi quello del 2
+                                for (; tot < first_per_file[ialllfile2] + pos2fileid && peakval[tot] <= peakval[second_file_pos]; tot++) ; //aspetto che il tempo del picco del primo tren superi quello del 2
                                 while (tot < first_per_file[ialllfile2] + pos2fileid)
                                 {
 

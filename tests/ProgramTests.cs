@@ -366,6 +366,25 @@ namespace ToolConnect.Tests
         }
 
         [Fact]
+        public void JE_scores_a_last_train_that_ends_before_another_begins_and_a_long_burst()
+        {
+            // Electrode 3 fires 150 spikes 5 bins apart from bin 1000; electrode 5, the last
+            // train, fires only before that, also when jittered.
+            int[] burst = Enumerable.Range(0, 150).Select(i => 1000 + 5 * i).ToArray();
+            string set_folder = write_set("exp1", ".txt", 2000, new Dictionary<int, int[]> { { 3, burst }, { 5, new[] { 100, 300 } } });
+
+            compute(open("JE"), "textBox2", "1000", "textBox3", "1", "textBox1", "0.1", "textBox4", "10", "textBox5", "1");
+
+            // No delay lies within 10 bins either way, in the data or in the surrogate, so every
+            // entropy is Inf and the surrogate of each pair ties it.
+            string results = Path.Combine(set_folder, "JE1000Hz-1msec");
+            Assert.All(read_doubles(Path.Combine(results, "JE.bin")), value => Assert.True(double.IsPositiveInfinity(value)));
+            int[] counts = read_ints(Path.Combine(results, "p_value.bin"));
+            Assert.Equal(1, counts[4 * electrodes + 2]);
+            Assert.Equal(1, counts[2 * electrodes + 4]);
+        }
+
+        [Fact]
         public void JE_merges_a_repeat_of_a_trains_first_bin_in_text_and_binary_sets()
         {
             // With 2 ms bins at 1000 Hz, samples 9 and 10 both lie in bin 5: electrode 3 has bins

@@ -335,54 +335,55 @@ namespace ToolConnect{
                     for (int l = 0; l < delen; l++) //leggo i file con il tempo
                     {
                         bincount = 0;
-                        FileStream fio = new FileStream(elname[nzelid[l]], FileMode.Open);
-                        if (type == "text")
-                        {
-                            StreamReader io3 = new StreamReader(fio);
-                            string uio = io3.ReadLine();
-                            string uio2 = io3.ReadLine();
+                        // using closes the file also when a line does not parse.
+                        using (FileStream fio = new FileStream(elname[nzelid[l]], FileMode.Open))
+                            if (type == "text")
+                            {
+                                StreamReader io3 = new StreamReader(fio);
+                                string uio = io3.ReadLine();
+                                string uio2 = io3.ReadLine();
 
-                            // Sample index to 1-based bin: with bincoeff 5, samples 1..5 give bin
-                            // 1 and 6..10 give bin 2. Bins start at 1, so a zero slot in peakval
-                            // always means "nothing stored" and compaction can drop it.
-                            del = (int.Parse(io3.ReadLine()) - 1) / bincoeff + 1; //mi copio il primo
-                            peakval[nz_element_per_file[l]] = del;
-                            bincount = del;
-                            for (int j = 1; j < nzdlen[l]; j++)
-                            {
-                                del = (int.Parse(io3.ReadLine()) - 1) / bincoeff + 1;
-                                // A spike whose bin equals bincount, the last bin stored for this
-                                // train, leaves its slot at zero. Those slots disappear when
-                                // peakval is compacted.
-                                if (del != bincount)
+                                // Sample index to 1-based bin: with bincoeff 5, samples 1..5 give bin
+                                // 1 and 6..10 give bin 2. Bins start at 1, so a zero slot in peakval
+                                // always means "nothing stored" and compaction can drop it.
+                                del = (int.Parse(io3.ReadLine()) - 1) / bincoeff + 1; //mi copio il primo
+                                peakval[nz_element_per_file[l]] = del;
+                                bincount = del;
+                                for (int j = 1; j < nzdlen[l]; j++)
                                 {
-                                    peakval[nz_element_per_file[l] + j] = del;
-                                    bincount = del;
+                                    del = (int.Parse(io3.ReadLine()) - 1) / bincoeff + 1;
+                                    // A spike whose bin equals bincount, the last bin stored for this
+                                    // train, leaves its slot at zero. Those slots disappear when
+                                    // peakval is compacted.
+                                    if (del != bincount)
+                                    {
+                                        peakval[nz_element_per_file[l] + j] = del;
+                                        bincount = del;
+                                    }
                                 }
+                                io3.Dispose();
+                                fio.Close();
                             }
-                            io3.Dispose();
-                            fio.Close();
-                        }
-                        else
-                        {
-                            BinaryReader io3 = new BinaryReader(fio);
-                            io3.ReadInt32(); //skip the time sampling
-                            io3.ReadInt32(); //skip the number of peaks
-                            del = (io3.ReadInt32() - 1) / bincoeff + 1; //mi copio il primo
-                            peakval[nz_element_per_file[l]] = del;
-                            bincount = del;
-                            for (int j = 1; j < nzdlen[l]; j++)
+                            else
                             {
-                                del = (io3.ReadInt32() - 1) / bincoeff + 1;
-                                if (del != bincount)
+                                BinaryReader io3 = new BinaryReader(fio);
+                                io3.ReadInt32(); //skip the time sampling
+                                io3.ReadInt32(); //skip the number of peaks
+                                del = (io3.ReadInt32() - 1) / bincoeff + 1; //mi copio il primo
+                                peakval[nz_element_per_file[l]] = del;
+                                bincount = del;
+                                for (int j = 1; j < nzdlen[l]; j++)
                                 {
-                                    peakval[nz_element_per_file[l] + j] = del;
-                                    bincount = del;
+                                    del = (io3.ReadInt32() - 1) / bincoeff + 1;
+                                    if (del != bincount)
+                                    {
+                                        peakval[nz_element_per_file[l] + j] = del;
+                                        bincount = del;
+                                    }
                                 }
+                                io3.Dispose();
+                                fio.Close();
                             }
-                            io3.Dispose();
-                            fio.Close();
-                        }
 
 
 
@@ -825,11 +826,13 @@ namespace ToolConnect{
             //fine
             DateTime dt2 = DateTime.Now;  //OTTENGO DATA E ORA CORRENTE
             // This handler runs on the UI thread after every completion, including cancelled or
-            // failed runs.
+            // failed runs. A run that threw shows its error in place of "Work Finished!" and no
+            // Open Results.
             updatetextbox(dt2.ToString(), END_TIME);
+            if (e.Error != null) label14.Text = e.Error.Message;
             upLabel(label14, true);
             upLabel(label6, false);
-            upButton(button2, true);
+            upButton(button2, e.Error == null);
         }
 
 

@@ -336,13 +336,15 @@ namespace ToolConnect
 
 
         /// <summary>
-        /// Runs after success, cancellation or an exception alike, since e is not examined.
+        /// Runs after success, cancellation or an exception alike. A run that threw shows its
+        /// error in place of "Work Finished!" and no Open Results.
         /// </summary>
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null) label14.Text = e.Error.Message;
             upLabel(label14, true);
 
-            upButton(button2, true);
+            upButton(button2, e.Error == null);
         }
 
 
@@ -1489,50 +1491,53 @@ namespace ToolConnect
             for (int j = 0; j < nchNS; j++)
             {
 
-                System.IO.FileStream recording_file_stream_non_silent_electrode = new System.IO.FileStream(electrode_files_addresses[non_silent[j]], System.IO.FileMode.Open);
-
-                System.IO.StreamReader reader_all_recording_electrodes = new System.IO.StreamReader(recording_file_stream_non_silent_electrode);
-                reader_all_recording_electrodes.ReadLine();
-                reader_all_recording_electrodes.ReadLine();
-
-
-                // Spike samples are taken as 1-based. With bin_samples 10, samples 1 to 10 map to
-                // bin 1 and sample 11 to bin 2.
-                required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
-                final_spike_train[beg_ic[j]] = required_bin_size_to_count_as_one_copy;
-                array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
-
-
-
-                for (int ii = 1; ii < array_spiking_activity[j]; ii++)
+                // using closes the file also when a line does not parse.
+                using (System.IO.FileStream recording_file_stream_non_silent_electrode = new System.IO.FileStream(electrode_files_addresses[non_silent[j]], System.IO.FileMode.Open))
                 {
 
-                    required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
+                    System.IO.StreamReader reader_all_recording_electrodes = new System.IO.StreamReader(recording_file_stream_non_silent_electrode);
+                    reader_all_recording_electrodes.ReadLine();
+                    reader_all_recording_electrodes.ReadLine();
 
-                    // Only the first spike of each bin is stored; the others leave a 0 in the
-                    // buffer, which nonzeros removes later. This relies on the spikes in the file
-                    // ascending. Bins start at 1, so zero only marks the gaps.
-                    if (required_bin_size_to_count_as_one_copy != array_spiking_activity_copy)
+
+                    // Spike samples are taken as 1-based. With bin_samples 10, samples 1 to 10 map to
+                    // bin 1 and sample 11 to bin 2.
+                    required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
+                    final_spike_train[beg_ic[j]] = required_bin_size_to_count_as_one_copy;
+                    array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
+
+
+
+                    for (int ii = 1; ii < array_spiking_activity[j]; ii++)
                     {
 
-                        final_spike_train[beg_ic[j] + ii] = required_bin_size_to_count_as_one_copy;
+                        required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
 
-                        array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
+                        // Only the first spike of each bin is stored; the others leave a 0 in the
+                        // buffer, which nonzeros removes later. This relies on the spikes in the file
+                        // ascending. Bins start at 1, so zero only marks the gaps.
+                        if (required_bin_size_to_count_as_one_copy != array_spiking_activity_copy)
+                        {
+
+                            final_spike_train[beg_ic[j] + ii] = required_bin_size_to_count_as_one_copy;
+
+                            array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
+                        }
+
                     }
 
+                    // array_spiking_activity[j] becomes the number of distinct bins of electrode j,
+                    // and start_positions[j + 1] its end in the compacted train. Slots of later
+                    // electrodes are still 0 and are not counted.
+                    int[] non_zero_items = to_elect.nonzeros(final_spike_train);
+                    array_spiking_activity[j] = non_zero_items.Length - start_positions[j];
+
+                    if (j != nchNS - 1)
+                        start_positions[j + 1] = non_zero_items.Length;
+
+                    reader_all_recording_electrodes.Dispose();
+                    recording_file_stream_non_silent_electrode.Close();
                 }
-
-                // array_spiking_activity[j] becomes the number of distinct bins of electrode j,
-                // and start_positions[j + 1] its end in the compacted train. Slots of later
-                // electrodes are still 0 and are not counted.
-                int[] non_zero_items = to_elect.nonzeros(final_spike_train);
-                array_spiking_activity[j] = non_zero_items.Length - start_positions[j];
-
-                if (j != nchNS - 1)
-                    start_positions[j + 1] = non_zero_items.Length;
-
-                reader_all_recording_electrodes.Dispose();
-                recording_file_stream_non_silent_electrode.Close();
 
 
             }

@@ -443,5 +443,20 @@ namespace ToolConnect.Tests
             Assert.False(control<TextBox>(ncc, "textBox12").Visible);
             Assert.False(control<Label>(ncc, "label17").Visible);
         }
+
+        [Fact]
+        public void A_run_that_throws_shows_its_error_and_no_open_results()
+        {
+            string set_folder = write_set("exp1", ".txt", 1000, new Dictionary<int, int[]>());
+            File.WriteAllText(Path.Combine(set_folder, "set_3.txt"), "1000\r\n2\r\n10\r\nx\r\n");
+
+            foreach (string name in new[] { "JE", "NCC" })
+            {
+                Form window = open(name);
+                compute(window);
+                Assert.Equal("Input string was not in a correct format.", control<Label>(window, "label14").Text);
+                Assert.False(control<Button>(window, "button2").Visible);
+            }
+        }
     }
 }

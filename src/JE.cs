@@ -274,8 +274,8 @@ namespace ToolConnect{
                             ll2 = int.Parse(imuo1.ReadLine());   // e leggo subento il valore del tren
                             // Mean rate = spike count / duration in seconds. For example, 600000
                             // samples at 10000 Hz is 60 s, so 6 spikes give 0.1 spike/s and pass a
-                            // threshold of 0.1.
-                            if (ll2 / (timelenght / FrSampling) >= fr_min)
+                            // threshold of 0.1. A file with no spike is left out even at 0.
+                            if (ll2 > 0 && ll2 / (timelenght / FrSampling) >= fr_min)
                             {
                                 nzelid[l] = l + 1;
                                 nzdlen[l] = ll2;
@@ -296,7 +296,7 @@ namespace ToolConnect{
                             // sample index per spike.
                             jio.ReadInt32();
                             ll2 = jio.ReadInt32();   // e leggo subento il valore del tren
-                            if (ll2 / (timelenght / FrSampling) >= fr_min)
+                            if (ll2 > 0 && ll2 / (timelenght / FrSampling) >= fr_min)
                             {
                                 nzelid[l] = l + 1;
                                 nzdlen[l] = ll2;
@@ -396,7 +396,7 @@ namespace ToolConnect{
                         if (l != delen - 1) first_per_file[l + 1] = ALLDTemp.Length;
                     }
                     peakval = funz2.nonzeros(peakval);
-                    first_per_file[0] = 0; //il primo elemento è sempre zero
+                    if (delen > 0) first_per_file[0] = 0; //il primo elemento è sempre zero
 
                     string address_to_save;
                     try
@@ -720,18 +720,18 @@ namespace ToolConnect{
 
 
                     //scrittura p-value
-                    FileStream i87a = new FileStream(address_to_save + "\\p_value.bin", FileMode.OpenOrCreate);
+                    FileStream i87a = new FileStream(address_to_save + "\\p_value.bin", FileMode.Create);
                     // p_value.bin receives the surrogate counts from countctr as Int32. JE.txt and
                     // JE.bin receive the entropy values.
                     BinaryWriter io88a = new BinaryWriter(i87a);
-                    FileStream i34 = new FileStream(address_to_save + "\\JE.txt", FileMode.OpenOrCreate);
-                    FileStream i34bis = new FileStream(address_to_save + "\\JE.bin", FileMode.OpenOrCreate);
+                    FileStream i34 = new FileStream(address_to_save + "\\JE.txt", FileMode.Create);
+                    FileStream i34bis = new FileStream(address_to_save + "\\JE.bin", FileMode.Create);
                     BinaryWriter io4bis = new BinaryWriter(i34bis);
                     StreamWriter io4 = new StreamWriter(i34);
 
 
                     //scrittura delay
-                    FileStream i87 = new FileStream(address_to_save + "\\DELAY.bin", FileMode.OpenOrCreate);
+                    FileStream i87 = new FileStream(address_to_save + "\\DELAY.bin", FileMode.Create);
                     BinaryWriter io88 = new BinaryWriter(i87);
                     // Each written row l takes cells l*lent .. l*lent+lent-1, so one row has a
                     // fixed ialllfile electrode and its columns run over ialllfile2.

@@ -598,8 +598,8 @@ namespace ToolConnect
                         }
 
                         // Mean rate in spikes/s: 60 spikes over 600000 samples at 10000 Hz is 60
-                        // spikes in 60 s, i.e. 1 spike/s.
-                        if (temporal_bin_to_count / ((float)n_samples / low_minimum_firing_rate) >= high_minimum_firing_rate)
+                        // spikes in 60 s, i.e. 1 spike/s. A file with no spike is silent even at 0.
+                        if (temporal_bin_to_count > 0 && temporal_bin_to_count / ((float)n_samples / low_minimum_firing_rate) >= high_minimum_firing_rate)
                         {
                             // Stored as j + 1 so electrode 0 survives nonzeros; the loops below
                             // undo the offset.
@@ -844,7 +844,7 @@ namespace ToolConnect
 
 
 
-                if (temporal_bin_to_count / ((float)n_samples / fs) >= mfr)
+                if (temporal_bin_to_count > 0 && temporal_bin_to_count / ((float)n_samples / fs) >= mfr)
                 {
                     array_spiking_activity[j] = temporal_bin_to_count;
 
@@ -929,7 +929,7 @@ namespace ToolConnect
 
 
             final_spike_train = to_elect.nonzeros(final_spike_train);
-            start_positions[0] = 0;
+            if (nchNS > 0) start_positions[0] = 0;
 
 
 
@@ -1239,16 +1239,16 @@ namespace ToolConnect
 
 
 
-            FileStream SymN = new FileStream(results_folder + "\\CC_Symmetric.txt", FileMode.OpenOrCreate);
+            FileStream SymN = new FileStream(results_folder + "\\CC_Symmetric.txt", FileMode.Create);
 
-            FileStream SymN_bin = new FileStream(results_folder + "\\CC_Symmetric.bin", FileMode.OpenOrCreate);
+            FileStream SymN_bin = new FileStream(results_folder + "\\CC_Symmetric.bin", FileMode.Create);
 
-            FileStream Delay_bin = new FileStream(results_folder + "\\Delay.bin", FileMode.OpenOrCreate);
+            FileStream Delay_bin = new FileStream(results_folder + "\\Delay.bin", FileMode.Create);
 
 
-            FileStream Direct = new FileStream(results_folder + "\\CC_directed.txt", FileMode.OpenOrCreate);
+            FileStream Direct = new FileStream(results_folder + "\\CC_directed.txt", FileMode.Create);
 
-            FileStream Direct_bin = new FileStream(results_folder + "\\CC_directed.bin", FileMode.OpenOrCreate);
+            FileStream Direct_bin = new FileStream(results_folder + "\\CC_directed.bin", FileMode.Create);
 
 
 
@@ -1446,9 +1446,9 @@ namespace ToolConnect
 
                 // This must match the test in backgroundWorker1_DoWork, because the compacted
                 // counts are paired by position with non_silent and nchNS comes from there. A file
-                // that passes with a count of 0 (minimum rate 0) is dropped by nonzeros here and
-                // shifts that pairing.
-                if (temporal_bin_to_count / ((float)n_samples / fs) >= mfr)
+                // with a count of 0 never passes, since nonzeros would drop it here and shift that
+                // pairing.
+                if (temporal_bin_to_count > 0 && temporal_bin_to_count / ((float)n_samples / fs) >= mfr)
                 {
                     array_spiking_activity[j] = temporal_bin_to_count;
 
@@ -1545,7 +1545,7 @@ namespace ToolConnect
 
 
             final_spike_train = to_elect.nonzeros(final_spike_train);
-            start_positions[0] = 0;
+            if (nchNS > 0) start_positions[0] = 0;
 
 
 
@@ -1985,16 +1985,16 @@ namespace ToolConnect
 
             // Each binary file holds n*n values in the same row order as the text files: doubles,
             // except int32 delays in Delay.bin.
-            FileStream SymN = new FileStream(results_folder + "\\CC_Symmetric.txt", FileMode.OpenOrCreate);
+            FileStream SymN = new FileStream(results_folder + "\\CC_Symmetric.txt", FileMode.Create);
 
-            FileStream SymN_bin = new FileStream(results_folder + "\\CC_Symmetric.bin", FileMode.OpenOrCreate);
+            FileStream SymN_bin = new FileStream(results_folder + "\\CC_Symmetric.bin", FileMode.Create);
 
-            FileStream Delay_bin = new FileStream(results_folder + "\\Delay.bin", FileMode.OpenOrCreate);
+            FileStream Delay_bin = new FileStream(results_folder + "\\Delay.bin", FileMode.Create);
 
 
-            FileStream Direct = new FileStream(results_folder + "\\CC_directed.txt", FileMode.OpenOrCreate);
+            FileStream Direct = new FileStream(results_folder + "\\CC_directed.txt", FileMode.Create);
 
-            FileStream Direct_bin = new FileStream(results_folder + "\\CC_directed.bin", FileMode.OpenOrCreate);
+            FileStream Direct_bin = new FileStream(results_folder + "\\CC_directed.bin", FileMode.Create);
 
 
 

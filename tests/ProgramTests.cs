@@ -318,16 +318,21 @@ namespace ToolConnect.Tests
         public void NCC_thresholding_keeps_only_correlations_above_mean_plus_n_deviations()
         {
             string set_folder = write_set("exp1", ".txt", 100, three_trains);
+            compute(open("NCC"), "textBox4", "5");
             Form ncc = open("NCC");
             control<CheckBox>(ncc, "checkBox2").Checked = true;
             // The nonzero values are peak_3_5 twice and peak_with_8 four times: mean 0.3070 and
             // standard deviation 0.5440, so n = 1 cuts at 0.8510.
             compute(ncc, "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1", "textBox12", "1");
 
-            double[] symmetric = read_doubles(Path.Combine(set_folder, "NormCorr_TD_0.1-1-5msec", "NormCorrset1", "CC_Symmetric.bin"));
+            string results = Path.Combine(set_folder, "NormCorr_TD_0.1-1-5msec", "NormCorrset1");
+            double[] symmetric = read_doubles(Path.Combine(results, "CC_Symmetric.bin"));
             Assert.Equal(peak_3_5, symmetric[2 * electrodes + 4], 9);
             Assert.Equal(peak_3_5, symmetric[4 * electrodes + 2], 9);
             Assert.Equal(2, symmetric.Count(value => value != 0));
+            // The shorter text of this second run replaces that of the first.
+            Assert.Equal(electrodes, read_matrix(Path.Combine(results, "CC_Symmetric.txt")).Length);
+            Assert.Equal(electrodes, read_matrix(Path.Combine(results, "CC_directed.txt")).Length);
         }
 
         [Fact]
@@ -457,6 +462,29 @@ namespace ToolConnect.Tests
                 Assert.Equal("Input string was not in a correct format.", control<Label>(window, "label14").Text);
                 Assert.False(control<Button>(window, "button2").Visible);
             }
+        }
+
+        [Fact]
+        public void Rate_0_leaves_out_files_without_spikes_and_a_rate_above_all_keeps_none()
+        {
+            // Only electrodes 3 and 5 fire, 4 spikes each in 1 s.
+            string set_folder = write_set("exp1", ".txt", 1000, new Dictionary<int, int[]> { { 3, new[] { 10, 30, 50, 70 } }, { 5, new[] { 12, 32, 52, 75 } } });
+            string je = Path.Combine(set_folder, "JE1000Hz-1msec", "JE.bin");
+
+            compute(open("JE"), "textBox2", "1000", "textBox3", "1", "textBox1", "0");
+            Assert.Equal(-(0.75 * Math.Log(0.75, 2) + 0.25 * Math.Log(0.25, 2)), read_doubles(je)[4 * electrodes + 2], 12);
+            // Rerun into the same folder: every cell Inf, and the shorter text replaces the first.
+            compute(open("JE"), "textBox2", "1000", "textBox3", "1", "textBox1", "1000");
+            Assert.All(read_doubles(je), value => Assert.True(double.IsPositiveInfinity(value)));
+            Assert.Equal(electrodes, read_matrix(Path.ChangeExtension(je, ".txt")).Length);
+
+            foreach (string rate in new[] { "0", "0.1", "1000" })
+                compute(open("NCC"), "textBox2", rate, "textBox4", "5");
+            string results = Path.Combine("NormCorrset1", "CC_Symmetric.bin");
+            double[] at_0 = read_doubles(Path.Combine(set_folder, "NormCorr_TD_0-1-5msec", results));
+            Assert.NotEqual(0, at_0[2 * electrodes + 4]);
+            Assert.Equal(read_doubles(Path.Combine(set_folder, "NormCorr_TD_0.1-1-5msec", results)), at_0);
+            Assert.All(read_doubles(Path.Combine(set_folder, "NormCorr_TD_1000-1-5msec", results)), value => Assert.Equal(0, value));
         }
     }
 }

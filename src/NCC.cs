@@ -953,6 +953,10 @@ namespace ToolConnect
 
             double[] XYauto = new double[2 * L + 1];
 
+            // The peak is looked for within peak_range bins of lag 0: the range in samples in
+            // whole bins, at most L. E.g. 1 ms at 10000 Hz with 1 ms bins gives 1.
+            int peak_range = Math.Min(L, max_range_to_look_for_correlation_peak / bin_samples);
+
 
             for (int j = 0; j < nchNS; j++)
             {
@@ -1013,7 +1017,7 @@ namespace ToolConnect
 
 
                         double div = 0;
-                        int D = 0;
+                        int D = L - peak_range;
 
                         double ra;
 
@@ -1163,9 +1167,9 @@ namespace ToolConnect
                         double A = XYauto.Average();
 
                         // div starts at 0, so only a strictly larger deviation moves D. A flat
-                        // correlogram leaves D at 0, i.e. lag -L.
+                        // correlogram leaves D at L - peak_range, i.e. lag -peak_range.
                         double F = 0;
-                        for (int u = 0; u < 2 * L + 1; u++)
+                        for (int u = L - peak_range; u < L + peak_range + 1; u++)
                         {
                             F = XYauto[u] - A;
                             if (Math.Abs(F) > Math.Abs(div))
@@ -1573,6 +1577,10 @@ namespace ToolConnect
 
             double[] XYauto = new double[2 * L + 1];
 
+            // The peak is looked for within peak_range bins of lag 0: the range in samples in
+            // whole bins, at most L. E.g. 1 ms at 10000 Hz with 1 ms bins gives 1.
+            int peak_range = Math.Min(L, max_range_to_look_for_correlation_peak / bin_samples);
+
 
             for (int j = 0; j < nchNS; j++)
             {
@@ -1851,8 +1859,8 @@ namespace ToolConnect
 
                         double div = 0;
                         double div_minimo = 0;
-                        int D = 0;
-                        int D_min = 0;
+                        int D = L - peak_range;
+                        int D_min = L - peak_range;
 
 
                         for (int ii = 0; ii < 2 * L + 1; ii++)
@@ -1862,11 +1870,11 @@ namespace ToolConnect
 
                         // Despite the names, div tracks the minimum and div_minimo the maximum.
                         // The one with the larger magnitude wins below and keeps its sign. Ties
-                        // keep the earliest lag, and a flat correlogram yields index 0, i.e. lag
-                        // -L.
-                        div_minimo = div = XYauto[0];
+                        // keep the earliest lag, and a flat correlogram yields index
+                        // L - peak_range, i.e. lag -peak_range.
+                        div_minimo = div = XYauto[L - peak_range];
 
-                        for (int ii = 0; ii < 2 * L + 1; ii++)
+                        for (int ii = L - peak_range; ii < L + peak_range + 1; ii++)
                         {
                             if (XYauto[ii] > div_minimo)
                             {

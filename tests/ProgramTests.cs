@@ -267,7 +267,7 @@ namespace ToolConnect.Tests
             string set_folder = write_set("exp1", ".txt", 100, three_trains);
             Form ncc = open("NCC");
             control<CheckBox>(ncc, "checkBox1").Checked = true;
-            compute(ncc, "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1", "textBox6", "1");
+            compute(ncc, "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1", "textBox6", "5");
 
             string results = Path.Combine(set_folder, "NormCorr_TD_0.1-1-5msec", "NormCorrset1");
             string[][] symmetric = read_matrix(Path.Combine(results, "CC_Symmetric.txt"));
@@ -318,12 +318,12 @@ namespace ToolConnect.Tests
         public void NCC_thresholding_keeps_only_correlations_above_mean_plus_n_deviations()
         {
             string set_folder = write_set("exp1", ".txt", 100, three_trains);
-            compute(open("NCC"), "textBox4", "5");
+            compute(open("NCC"), "textBox4", "5", "textBox6", "5");
             Form ncc = open("NCC");
             control<CheckBox>(ncc, "checkBox2").Checked = true;
             // The nonzero values are peak_3_5 twice and peak_with_8 four times: mean 0.3070 and
             // standard deviation 0.5440, so n = 1 cuts at 0.8510.
-            compute(ncc, "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1", "textBox12", "1");
+            compute(ncc, "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1", "textBox6", "5", "textBox12", "1");
 
             string results = Path.Combine(set_folder, "NormCorr_TD_0.1-1-5msec", "NormCorrset1");
             double[] symmetric = read_doubles(Path.Combine(results, "CC_Symmetric.bin"));
@@ -339,7 +339,7 @@ namespace ToolConnect.Tests
         public void NCC_correlates_binary_sets_by_coincidences_over_the_geometric_mean()
         {
             string set_folder = write_set("exp1", ".bin", 100, three_trains);
-            compute(open("NCC"), "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1");
+            compute(open("NCC"), "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1", "textBox6", "5");
 
             // 3 and 5 coincide 4 times at lag -2 and never elsewhere: 4 / sqrt(4 * 4) = 1 there,
             // 0 at the other 10 lags, so the largest deviation from the mean is 1 - 1/11. 8
@@ -352,6 +352,29 @@ namespace ToolConnect.Tests
             Assert.Equal(2, symmetric.Count(value => value != 0));
             Assert.Equal(-2, delay[2 * electrodes + 4]);
             Assert.Equal(-5, delay[2 * electrodes + 7]);
+        }
+
+        [Fact]
+        public void NCC_looks_for_the_peak_within_the_peak_range_in_text_and_binary_sets()
+        {
+            string text_set = write_set("exp1", ".txt", 100, three_trains);
+            string binary_set = write_set("exp2", ".bin", 100, three_trains);
+
+            compute(open("NCC"), "textBox4", "5", "textBox6", "1");
+
+            // Within lags -1..1 no pair coincides: text sets peak at -1, where c(k) is 99, and
+            // binary sets at -1 with 0 less the mean, -1/11 for 3 and 5 and 0 for the flat pairs.
+            string results = Path.Combine("NormCorr_TD_0.1-1-5msec", "NormCorrset1");
+            double[] symmetric = read_doubles(Path.Combine(text_set, results, "CC_Symmetric.bin"));
+            Assert.Equal((99 * 0.0016 - 0.32) / 3.8016, symmetric[2 * electrodes + 7], 9);
+            Assert.Equal((99 * 0.0016 - 0.32) / 3.8016, symmetric[2 * electrodes + 4], 9);
+            Assert.Equal(-1.0 / 11, read_doubles(Path.Combine(binary_set, results, "CC_Symmetric.bin"))[2 * electrodes + 4], 12);
+            foreach (string set_folder in new[] { text_set, binary_set })
+            {
+                int[] delay = read_ints(Path.Combine(set_folder, results, "Delay.bin"));
+                Assert.Equal(-1, delay[2 * electrodes + 7]);
+                Assert.Equal(-1, delay[2 * electrodes + 4]);
+            }
         }
 
         [Fact]
@@ -413,7 +436,7 @@ namespace ToolConnect.Tests
             string text_set = write_set("exp1", ".txt", 100, pair);
             string binary_set = write_set("exp2", ".bin", 100, pair);
 
-            compute(open("NCC"), "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1");
+            compute(open("NCC"), "textBox7", "1000", "textBox2", "0.1", "textBox4", "5", "textBox5", "1", "textBox6", "5");
 
             // Four coincidences of two 4-spike trains, as in three_trains; binary sets take
             // 4 / sqrt(4 * 4) less the mean of the correlogram.
@@ -479,7 +502,7 @@ namespace ToolConnect.Tests
             Assert.Equal(electrodes, read_matrix(Path.ChangeExtension(je, ".txt")).Length);
 
             foreach (string rate in new[] { "0", "0.1", "1000" })
-                compute(open("NCC"), "textBox2", rate, "textBox4", "5");
+                compute(open("NCC"), "textBox2", rate, "textBox4", "5", "textBox6", "5");
             string results = Path.Combine("NormCorrset1", "CC_Symmetric.bin");
             double[] at_0 = read_doubles(Path.Combine(set_folder, "NormCorr_TD_0-1-5msec", results));
             Assert.NotEqual(0, at_0[2 * electrodes + 4]);

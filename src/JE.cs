@@ -913,6 +913,8 @@ namespace ToolConnect{
                         experiments_progress.Visible = true;
 
                         textBox4.Enabled = false;
+                        textBox1.Enabled = false;
+                        textBox5.Enabled = false;
 
                         label11.Enabled = false;
                         label12.Enabled = false;

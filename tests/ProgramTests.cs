@@ -207,13 +207,17 @@ namespace ToolConnect.Tests
             Assert.Equal(FormWindowState.Maximized, ncc.WindowState);
         }
 
+        /// <summary>
+        /// At 1000 Hz with 1 ms bins a spike at sample s lies in bin s: electrode 5 fires 2, 2, 2
+        /// and 5 bins after electrode 3.
+        /// </summary>
+        static readonly Dictionary<int, int[]> delayed_pair = new Dictionary<int, int[]> { { 3, new[] { 10, 30, 50, 70 } }, { 5, new[] { 12, 32, 52, 75 } } };
+
         [Fact]
         public void JE_writes_entropy_delay_and_surrogate_counts_for_text_and_binary_sets()
         {
-            // At 1000 Hz with 1 ms bins a spike at sample s lies in bin s.
-            Dictionary<int, int[]> pair = new Dictionary<int, int[]> { { 3, new[] { 10, 30, 50, 70 } }, { 5, new[] { 12, 32, 52, 75 } } };
-            string text_set = write_set("exp1", ".txt", 1000, pair);
-            string binary_set = write_set("exp2", ".bin", 1000, pair);
+            string text_set = write_set("exp1", ".txt", 1000, delayed_pair);
+            string binary_set = write_set("exp2", ".bin", 1000, delayed_pair);
 
             compute(open("JE"), "textBox2", "1000", "textBox3", "1", "textBox1", "0.1", "textBox4", "10", "textBox5", "0");
 
@@ -448,7 +452,7 @@ namespace ToolConnect.Tests
         [Fact]
         public void JE_runs_with_its_default_bin_and_rate()
         {
-            write_set("exp1", ".txt", 1000, new Dictionary<int, int[]> { { 3, new[] { 10, 30, 50, 70 } }, { 5, new[] { 12, 32, 52, 75 } } });
+            write_set("exp1", ".txt", 1000, delayed_pair);
 
             compute(open("JE"));
 
@@ -491,7 +495,7 @@ namespace ToolConnect.Tests
         public void Rate_0_leaves_out_files_without_spikes_and_a_rate_above_all_keeps_none()
         {
             // Only electrodes 3 and 5 fire, 4 spikes each in 1 s.
-            string set_folder = write_set("exp1", ".txt", 1000, new Dictionary<int, int[]> { { 3, new[] { 10, 30, 50, 70 } }, { 5, new[] { 12, 32, 52, 75 } } });
+            string set_folder = write_set("exp1", ".txt", 1000, delayed_pair);
             string je = Path.Combine(set_folder, "JE1000Hz-1msec", "JE.bin");
 
             compute(open("JE"), "textBox2", "1000", "textBox3", "1", "textBox1", "0");

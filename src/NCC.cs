@@ -376,19 +376,17 @@ namespace ToolConnect
 
             int file_recording_type = 0; // 0 for the .txt files and 1 for .bin
 
-            float high_minimum_firing_rate;
-            float low_minimum_firing_rate;
-            float n;
-            float t;
+            float mfr;
+            float fs;
+            float bin;
+            float window;
 
 
-            // Parsed after the culture switch, so decimals in the boxes must use a dot. Despite
-            // the names, low_minimum_firing_rate holds the sampling frequency and
-            // high_minimum_firing_rate the minimum mean firing rate, as the log below shows.
-            float threshold = float.Parse(textBox6.Text);
-            low_minimum_firing_rate = float.Parse(textBox7.Text);
-            t = float.Parse(textBox4.Text);
-            high_minimum_firing_rate = float.Parse(textBox2.Text);
+            // Parsed after the culture switch, so decimals in the boxes must use a dot.
+            float range_to_look_for_correlation_peak_ms = float.Parse(textBox6.Text);
+            fs = float.Parse(textBox7.Text);
+            window = float.Parse(textBox4.Text);
+            mfr = float.Parse(textBox2.Text);
             double n_thresh;
 
             try
@@ -402,12 +400,12 @@ namespace ToolConnect
 
             try
             {
-                n = float.Parse(textBox5.Text);
+                bin = float.Parse(textBox5.Text);
             }
             catch
             {
                // The fallback bin size is one sample in ms, e.g. 1000 / 10000 Hz = 0.1 ms.
-               n = 1000.0f / low_minimum_firing_rate;
+               bin = 1000.0f / fs;
             }
 
             DateTime date_start_cross_correlation = System.DateTime.Now;
@@ -418,7 +416,7 @@ namespace ToolConnect
 
             // The peak search range is converted from ms to samples and rounded: 1 ms at 10000 Hz
             // gives 10.
-            int range_to_look_for_correlation_peak = (int)(Math.Truncate(threshold * low_minimum_firing_rate / 1000.0f + 0.5));
+            int range_to_look_for_correlation_peak = (int)(Math.Truncate(range_to_look_for_correlation_peak_ms * fs / 1000.0f + 0.5));
 
             int percent_of_experiments_checkpoint = 0;
 
@@ -559,7 +557,7 @@ namespace ToolConnect
 
                     // The half-window in bins, rounded: a 50 ms window with 1 ms bins gives L =
                     // 50, a correlogram of 101 values.
-                    float required_bin_size_to_count_as_one = (int)(Math.Truncate(t / n + 0.5));
+                    int L = (int)(Math.Truncate(window / bin + 0.5));
 
                     LibraryRalmetec.add_on_function to_elect = new LibraryRalmetec.add_on_function();
 
@@ -599,7 +597,7 @@ namespace ToolConnect
 
                         // Mean rate in spikes/s: 60 spikes over 600000 samples at 10000 Hz is 60
                         // spikes in 60 s, i.e. 1 spike/s. A file with no spike is silent even at 0.
-                        if (temporal_bin_to_count > 0 && temporal_bin_to_count / ((float)n_samples / low_minimum_firing_rate) >= high_minimum_firing_rate)
+                        if (temporal_bin_to_count > 0 && temporal_bin_to_count / ((float)n_samples / fs) >= mfr)
                         {
                             // Stored as j + 1 so electrode 0 survives nonzeros; the loops below
                             // undo the offset.
@@ -628,15 +626,15 @@ namespace ToolConnect
 
                     // Samples per bin, truncated: 1 ms at 10000 Hz gives 10. It must be at least
                     // 1, or the spike binning divides by zero.
-                    int bin_samples = (int)Math.Truncate((double)(n * low_minimum_firing_rate / 1000.0f));
+                    int bin_samples = (int)Math.Truncate((double)(bin * fs / 1000.0f));
                     int number_bins = (int)Math.Truncate((double)n_samples / (double)bin_samples);
 
 
                     // Text sets go to compute_cross_time_2, binary sets to compute_cross_time.
                     if (file_recording_type == 0)
-                        compute_cross_time_2(e, (int)required_bin_size_to_count_as_one, high_minimum_firing_rate, t, silenti, number_bins, bin_samples, address, number_of_non_silent_electrodes, n, low_minimum_firing_rate, n_samples, electrodes_numbers, to_sort_electrodes, non_silent, range_to_look_for_correlation_peak, n_thresh);
+                        compute_cross_time_2(e, L, mfr, window, silenti, number_bins, bin_samples, address, number_of_non_silent_electrodes, bin, fs, n_samples, electrodes_numbers, to_sort_electrodes, non_silent, range_to_look_for_correlation_peak, n_thresh);
                     else
-                        compute_cross_time(e, (int)required_bin_size_to_count_as_one, high_minimum_firing_rate, t, silenti, number_bins, bin_samples, address, number_of_non_silent_electrodes, n, low_minimum_firing_rate, n_samples, electrodes_numbers, to_sort_electrodes, non_silent, range_to_look_for_correlation_peak, n_thresh);
+                        compute_cross_time(e, L, mfr, window, silenti, number_bins, bin_samples, address, number_of_non_silent_electrodes, bin, fs, n_samples, electrodes_numbers, to_sort_electrodes, non_silent, range_to_look_for_correlation_peak, n_thresh);
 
 
                     if (backgroundWorker1.CancellationPending)
@@ -708,10 +706,10 @@ namespace ToolConnect
 
             wr_t.WriteLine("Parameters used in the correlation analysis");
             wr_t.WriteLine();
-            wr_t.WriteLine("Bin size (ms)" + '\t' + '\t' + '\t' + '\t' + n);
-            wr_t.WriteLine("Correlation Window (ms)" + '\t' + '\t' + '\t' + t);
-            wr_t.WriteLine("Sampling Frequency (Hz)" + '\t' + '\t' + '\t'  + low_minimum_firing_rate);
-            wr_t.WriteLine("minimum mean firing rate (spike/s)" + '\t' + high_minimum_firing_rate);
+            wr_t.WriteLine("Bin size (ms)" + '\t' + '\t' + '\t' + '\t' + bin);
+            wr_t.WriteLine("Correlation Window (ms)" + '\t' + '\t' + '\t' + window);
+            wr_t.WriteLine("Sampling Frequency (Hz)" + '\t' + '\t' + '\t'  + fs);
+            wr_t.WriteLine("minimum mean firing rate (spike/s)" + '\t' + mfr);
             wr_t.WriteLine("peak_train_folder" + '\t' + '\t' + '\t' + address);
             wr_t.WriteLine("Electrodes Selected" + '\n');
 

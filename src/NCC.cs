@@ -553,7 +553,7 @@ namespace ToolConnect
                     recording_file_stream_first_electrode.Close();
 
                     int number_of_non_silent_electrodes;
-                    int temporal_bin_to_count = 0;
+                    int spike_count = 0;
 
                     // The half-window in bins, rounded: a 50 ms window with 1 ms bins gives L =
                     // 50, a correlogram of 101 values.
@@ -580,7 +580,7 @@ namespace ToolConnect
                             System.IO.StreamReader single_recording_electrode_stream_reader = new System.IO.StreamReader(single_recording_electrode_stream);
 
                             single_recording_electrode_stream_reader.ReadLine();
-                            temporal_bin_to_count = int.Parse(single_recording_electrode_stream_reader.ReadLine());
+                            spike_count = int.Parse(single_recording_electrode_stream_reader.ReadLine());
 
                             single_recording_electrode_stream_reader.Dispose();
                         }
@@ -590,14 +590,14 @@ namespace ToolConnect
                         {
                             System.IO.BinaryReader single_recording_electrode_stream_reader = new System.IO.BinaryReader(single_recording_electrode_stream);
                             single_recording_electrode_stream_reader.ReadInt32();
-                            temporal_bin_to_count = single_recording_electrode_stream_reader.ReadInt32();
+                            spike_count = single_recording_electrode_stream_reader.ReadInt32();
 
                             single_recording_electrode_stream_reader.Dispose();
                         }
 
                         // Mean rate in spikes/s: 60 spikes over 600000 samples at 10000 Hz is 60
                         // spikes in 60 s, i.e. 1 spike/s. A file with no spike is silent even at 0.
-                        if (temporal_bin_to_count > 0 && temporal_bin_to_count / ((float)n_samples / fs) >= mfr)
+                        if (spike_count > 0 && spike_count / ((float)n_samples / fs) >= mfr)
                         {
                             // Stored as j + 1 so electrode 0 survives nonzeros; the loops below
                             // undo the offset.
@@ -819,7 +819,7 @@ namespace ToolConnect
             recording_file_stream_first_electrode.Close();
 
             int total_mfr_spike = 0;
-            int temporal_bin_to_count = 0;
+            int spike_count = 0;
 
             int[] array_locator_electrode = new int[electrodes_numbers];
 
@@ -838,15 +838,15 @@ namespace ToolConnect
 
                 System.IO.BinaryReader single_recording_electrode_stream_reader = new System.IO.BinaryReader(single_recording_electrode_stream);
                 single_recording_electrode_stream_reader.ReadInt32();
-                temporal_bin_to_count = single_recording_electrode_stream_reader.ReadInt32();
+                spike_count = single_recording_electrode_stream_reader.ReadInt32();
 
 
 
-                if (temporal_bin_to_count > 0 && temporal_bin_to_count / ((float)n_samples / fs) >= mfr)
+                if (spike_count > 0 && spike_count / ((float)n_samples / fs) >= mfr)
                 {
-                    array_spiking_activity[j] = temporal_bin_to_count;
+                    array_spiking_activity[j] = spike_count;
 
-                    total_mfr_spike = total_mfr_spike + temporal_bin_to_count;
+                    total_mfr_spike = total_mfr_spike + spike_count;
                     array_locator_electrode[j] = total_mfr_spike;
           
 
@@ -864,7 +864,7 @@ namespace ToolConnect
 
 
 
-            int required_bin_size_to_count_as_one_copy = 0;
+            int spike_bin = 0;
 
             int[] final_spike_train = new int[total_mfr_spike];
 
@@ -875,7 +875,7 @@ namespace ToolConnect
             for (int j = 1; j < nchNS; j++)
                 beg_ic[j] = array_locator_electrode[j - 1];
 
-            int array_spiking_activity_copy = 0;
+            int last_bin = 0;
 
 
 
@@ -891,23 +891,23 @@ namespace ToolConnect
 
                 // Same binning and duplicate merging as compute_cross_time_2, reading int32 values
                 // instead of lines.
-                required_bin_size_to_count_as_one_copy = (reader_all_recording_electrodes.ReadInt32() - 1) / bin_samples + 1;
-                final_spike_train[beg_ic[j]] = required_bin_size_to_count_as_one_copy;
-                array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
+                spike_bin = (reader_all_recording_electrodes.ReadInt32() - 1) / bin_samples + 1;
+                final_spike_train[beg_ic[j]] = spike_bin;
+                last_bin = spike_bin;
 
 
 
                 for (int ii = 1; ii < array_spiking_activity[j]; ii++)
                 {
 
-                    required_bin_size_to_count_as_one_copy = (reader_all_recording_electrodes.ReadInt32() - 1) / bin_samples + 1;
+                    spike_bin = (reader_all_recording_electrodes.ReadInt32() - 1) / bin_samples + 1;
 
-                    if (required_bin_size_to_count_as_one_copy != array_spiking_activity_copy)
+                    if (spike_bin != last_bin)
                     {
 
-                        final_spike_train[beg_ic[j] + ii] = required_bin_size_to_count_as_one_copy;
+                        final_spike_train[beg_ic[j] + ii] = spike_bin;
 
-                        array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
+                        last_bin = spike_bin;
                     }
 
                 }
@@ -1423,7 +1423,7 @@ namespace ToolConnect
             recording_file_stream_first_electrode.Close();
 
             int total_mfr_spike = 0;
-            int temporal_bin_to_count = 0;
+            int spike_count = 0;
 
             int[] array_locator_electrode = new int[electrodes_numbers];
 
@@ -1442,7 +1442,7 @@ namespace ToolConnect
 
                 System.IO.StreamReader single_recording_electrode_stream_reader = new System.IO.StreamReader(single_recording_electrode_stream);
                 single_recording_electrode_stream_reader.ReadLine();
-                temporal_bin_to_count = int.Parse(single_recording_electrode_stream_reader.ReadLine());
+                spike_count = int.Parse(single_recording_electrode_stream_reader.ReadLine());
 
 
 
@@ -1450,11 +1450,11 @@ namespace ToolConnect
                 // counts are paired by position with non_silent and nchNS comes from there. A file
                 // with a count of 0 never passes, since nonzeros would drop it here and shift that
                 // pairing.
-                if (temporal_bin_to_count > 0 && temporal_bin_to_count / ((float)n_samples / fs) >= mfr)
+                if (spike_count > 0 && spike_count / ((float)n_samples / fs) >= mfr)
                 {
-                    array_spiking_activity[j] = temporal_bin_to_count;
+                    array_spiking_activity[j] = spike_count;
 
-                    total_mfr_spike = total_mfr_spike + temporal_bin_to_count;
+                    total_mfr_spike = total_mfr_spike + spike_count;
                     array_locator_electrode[j] = total_mfr_spike;
 
 
@@ -1472,7 +1472,7 @@ namespace ToolConnect
 
 
 
-            int required_bin_size_to_count_as_one_copy = 0;
+            int spike_bin = 0;
 
             int[] final_spike_train = new int[total_mfr_spike];
 
@@ -1486,7 +1486,7 @@ namespace ToolConnect
             for (int j = 1; j < nchNS; j++)
                 beg_ic[j] = array_locator_electrode[j - 1];
 
-            int array_spiking_activity_copy = 0;
+            int last_bin = 0;
 
 
 
@@ -1504,26 +1504,26 @@ namespace ToolConnect
 
                     // Spike samples are taken as 1-based. With bin_samples 10, samples 1 to 10 map to
                     // bin 1 and sample 11 to bin 2.
-                    required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
-                    final_spike_train[beg_ic[j]] = required_bin_size_to_count_as_one_copy;
-                    array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
+                    spike_bin = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
+                    final_spike_train[beg_ic[j]] = spike_bin;
+                    last_bin = spike_bin;
 
 
 
                     for (int ii = 1; ii < array_spiking_activity[j]; ii++)
                     {
 
-                        required_bin_size_to_count_as_one_copy = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
+                        spike_bin = (int.Parse(reader_all_recording_electrodes.ReadLine()) - 1) / bin_samples + 1;
 
                         // Only the first spike of each bin is stored; the others leave a 0 in the
                         // buffer, which nonzeros removes later. This relies on the spikes in the file
                         // ascending. Bins start at 1, so zero only marks the gaps.
-                        if (required_bin_size_to_count_as_one_copy != array_spiking_activity_copy)
+                        if (spike_bin != last_bin)
                         {
 
-                            final_spike_train[beg_ic[j] + ii] = required_bin_size_to_count_as_one_copy;
+                            final_spike_train[beg_ic[j] + ii] = spike_bin;
 
-                            array_spiking_activity_copy = required_bin_size_to_count_as_one_copy;
+                            last_bin = spike_bin;
                         }
 
                     }
@@ -1667,7 +1667,7 @@ namespace ToolConnect
                         int imax = array_spiking_activity[i_1];
 
 
-                        double pppp = 0;
+                        double normalization = 0;
 
 
 
@@ -1852,58 +1852,58 @@ namespace ToolConnect
 
                         // With the (N-1) factor the lag values become Pearson coefficients of the
                         // two binned trains, so they fall between -1 and 1.
-                        pppp = (number_bins - 1) * rad_0 * rad_1;
+                        normalization = (number_bins - 1) * rad_0 * rad_1;
 
 
-                        double div = 0;
                         double div_minimo = 0;
+                        double div = 0;
                         int D = L - peak_range;
                         int D_min = L - peak_range;
 
 
                         for (int ii = 0; ii < 2 * L + 1; ii++)
                         {
-                            XYauto[ii] = XYauto[ii] / pppp;
+                            XYauto[ii] = XYauto[ii] / normalization;
                         }
 
-                        // Despite the names, div tracks the minimum and div_minimo the maximum.
-                        // The one with the larger magnitude wins below and keeps its sign. Ties
-                        // keep the earliest lag, and a flat correlogram yields index
-                        // L - peak_range, i.e. lag -peak_range.
-                        div_minimo = div = XYauto[L - peak_range];
+                        // div tracks the maximum and div_minimo the minimum. The one with the
+                        // larger magnitude wins below and keeps its sign. Ties keep the earliest
+                        // lag, and a flat correlogram yields index L - peak_range, i.e. lag
+                        // -peak_range.
+                        div = div_minimo = XYauto[L - peak_range];
 
                         for (int ii = L - peak_range; ii < L + peak_range + 1; ii++)
                         {
-                            if (XYauto[ii] > div_minimo)
+                            if (XYauto[ii] > div)
                             {
-                                div_minimo = XYauto[ii];
+                                div = XYauto[ii];
                                 D = ii;
                             }
 
-                            if (XYauto[ii] < div)
+                            if (XYauto[ii] < div_minimo)
                             {
-                                div = XYauto[ii];
+                                div_minimo = XYauto[ii];
                                 D_min = ii;
                             }
 
 
                         }
 
-                        if (Math.Abs(div) > Math.Abs(div_minimo))
+                        if (Math.Abs(div_minimo) > Math.Abs(div))
                         {
-                            div_minimo = div;
+                            div = div_minimo;
                             D = D_min;
                         }
 
                         // The cell at row i_2, column i_1 holds the delay bin(i_2) - bin(i_1) at
                         // the peak, and the mirrored cell gets the opposite sign. E.g. with L 50,
                         // a peak at index 53 stores 3 here and -3 in the mirror.
-                        LXX[non_silent[i_2] + non_silent[i_1] * electrodes_numbers] = div_minimo;
+                        LXX[non_silent[i_2] + non_silent[i_1] * electrodes_numbers] = div;
                         XdY[non_silent[i_2] + non_silent[i_1] * electrodes_numbers] = D - L;
 
 
 
-                        LXX[non_silent[i_1] + non_silent[i_2] * electrodes_numbers] = div_minimo;
+                        LXX[non_silent[i_1] + non_silent[i_2] * electrodes_numbers] = div;
                         XdY[non_silent[i_1] + non_silent[i_2] * electrodes_numbers] = -D + L;
 
 

@@ -269,7 +269,7 @@ namespace ToolConnect{
                             StreamReader imuo1 = new StreamReader(ioTN);
                             // Text layout: the first line is skipped, the second holds the spike
                             // count, then one sample index per line.
-                            string ue1 = imuo1.ReadLine(); //salto intestazione
+                            imuo1.ReadLine(); //salto intestazione
 
                             ll2 = int.Parse(imuo1.ReadLine());   // e leggo subento il valore del tren
                             // Mean rate = spike count / duration in seconds. For example, 600000
@@ -314,7 +314,6 @@ namespace ToolConnect{
                     nzdlen = funz2.nonzeros(nzdlen);
 
                     int del;
-                    int[] ALLD = new int[ns];
 
                     int[] peakval = new int[ns];
                     nznnz = funz2.nonzeros(nznnz);
@@ -340,8 +339,8 @@ namespace ToolConnect{
                             if (type == "text")
                             {
                                 StreamReader io3 = new StreamReader(fio);
-                                string uio = io3.ReadLine();
-                                string uio2 = io3.ReadLine();
+                                io3.ReadLine();
+                                io3.ReadLine();
 
                                 // Sample index to 1-based bin: with bincoeff 5, samples 1..5 give bin
                                 // 1 and 6..10 give bin 2. Bins start at 1, so a zero slot in peakval
@@ -423,15 +422,11 @@ namespace ToolConnect{
                     // Delays are histogrammed in bins 0..max_range-1.
                     int max_range = int.Parse(textBox4.Text);
                     int[] v_all = new int[max_range];
-                    int[] idtosave = new int[2];
-                    int[] dimmatrix = { lent, lent };
                     int second_file_pos;
                     int pos1fileid;
 
-                    int fend = (int)Math.Round(bin * FrSampling / 1000, 0);
                     int pos2fileid;
                     int temp;
-                    int end = (int)Math.Truncate((float)timelenght / (float)bincoeff);
                     // With 0 the surrogate loop body never runs and countctr stays 0.
                     int iterations_number_surr = int.Parse(textBox5.Text);
                     double[] countctr = new double[lent*lent];
@@ -962,24 +957,6 @@ namespace ToolConnect{
         /// </summary>
         private void button2_Click(object sender, EventArgs e)
         {
-            string temp = Directory.GetParent(address).ToString();
-            string te = Path.GetFileName(address);
-
-
-            float FrSampling = float.Parse(textBox2.Text);
-            float bin;
-            try
-            {
-                bin = float.Parse(textBox3.Text);
-            }
-            catch
-            {
-                bin = 1000 / FrSampling;
-            }
-
-            bin = (float)Math.Round(bin, 3);
-
-
             // Opens the folder where Log_JE.txt is written.
             string second = Directory.GetParent(form.experiments2[0]).ToString();
             System.Diagnostics.Process.Start(second);

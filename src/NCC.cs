@@ -362,9 +362,7 @@ namespace ToolConnect
         /// </summary>
         void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
-            add_on_function sw = new add_on_function();
 
-            BackgroundWorker worker = sender as BackgroundWorker;
 
 
 
@@ -460,7 +458,6 @@ namespace ToolConnect
 
                     address = experimental_sets[num_set].ToString();
 
-                    string set_name = Path.GetFileName(address);
 
 
                     string[] electrode_files = Directory.GetFiles(address);
@@ -548,7 +545,6 @@ namespace ToolConnect
 
 
 
-                    int nch = electrode_files_addresses.Length;
 
                     recording_file_stream_first_electrode.Close();
 
@@ -1590,7 +1586,6 @@ namespace ToolConnect
 
 
 
-            add_on_function cross_correlogram = new add_on_function();
 
 
             double fr_1 = 0;

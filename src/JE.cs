@@ -159,8 +159,8 @@ namespace ToolConnect{
         {
             // Only this worker thread uses en-US, so parsing and the numbers written to files use
             // '.' as the decimal separator.
-            System.Globalization.CultureInfo arting = new System.Globalization.CultureInfo("en-US");
-            System.Threading.Thread.CurrentThread.CurrentCulture = arting;
+            System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("en-US");
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 
             double FrSampling = double.Parse(textBox2.Text);            
             double fr_min = double.Parse(textBox1.Text);
@@ -416,7 +416,7 @@ namespace ToolConnect{
                     // ialllfile2 and b from ialllfile.
                     double[] p_value = new double[lent * lent];
                     double[] cISI = new double[lent * lent];
-                    double second = 0;
+                    double entropy = 0;
                     int tot = 0;
 
                     // Delays are histogrammed in bins 0..max_range-1.
@@ -449,7 +449,7 @@ namespace ToolConnect{
                             tot = first_per_file[ialllfile];
                             pos1fileid = nzdlen[ialllfile2]; //mi dice quanti elementi sono nello 2 treino
                             pos2fileid = nzdlen[ialllfile]; //mi dice quanti elementi sono nello 1 treino
-                            second = 0;
+                            entropy = 0;
                             temp = 0;
                             // Distinct trains always have distinct start offsets, so equal offsets
                             // mean the same train. Diagonal cells are left at 0.
@@ -514,12 +514,12 @@ namespace ToolConnect{
                             {
                                 // Shannon entropy of the delay histogram in bits. Counts 2 and 2
                                 // give p = 0.5 each and 1 bit; all counts in one bin give 0.
-                                if (v_all[lv] != 0) second -= (double)v_all[lv] / (double)temp * Math.Log((double)v_all[lv] / (double)temp, 2); //calcolo l'entropia
+                                if (v_all[lv] != 0) entropy -= (double)v_all[lv] / (double)temp * Math.Log((double)v_all[lv] / (double)temp, 2); //calcolo l'entropia
                             }
                             // Stores the position of the largest histogram count, i.e. the most
                             // frequent delay in bins.
                             cISI[nzelid[ialllfile2] + nzelid[ialllfile] * lent] = findoutthepos.find(v_all, v_all.Max());
-                            p_value[nzelid[ialllfile2] + nzelid[ialllfile] * lent] = second;
+                            p_value[nzelid[ialllfile2] + nzelid[ialllfile] * lent] = entropy;
 
                         }
                         // Invoke throws once the window handle is gone. The catch then turns a
@@ -528,9 +528,9 @@ namespace ToolConnect{
                         try
                         {
                             double rt = ((double)(ialllfile2 + 1)) / (double)delen * 100;
-                            int bjii2 = (int)Math.Floor(rt);
-                            updateProgressbar(bjii2, progressBar1);
-                            updatetextbox(bjii2.ToString() + "%", perc);
+                            int percent = (int)Math.Floor(rt);
+                            updateProgressbar(percent, progressBar1);
+                            updatetextbox(percent.ToString() + "%", perc);
                         }
                         catch
                         {
@@ -622,7 +622,7 @@ namespace ToolConnect{
                                 tot = first_per_file[ialllfile2];
                                 pos1fileid = nzdlen[ialllfile]; //mi dice quanti elementi sono nello 2 treino
                                 pos2fileid = nzdlen[ialllfile2]; //mi dice quanti elementi sono nello 1 treino
-                                second = 0;
+                                entropy = 0;
                                 temp = 0;
                                 if (tot == second_file_pos) continue; //nel caso il primo file per caso sia uno di quelli zero
                                 for (int ll = 0; ll < max_range; ll++) v_all[ll] = 0;
@@ -673,17 +673,17 @@ namespace ToolConnect{
                                 temp = v_all.Sum();
                                 for (int lv = 0; lv < max_range; lv++)
                                 {
-                                    if (v_all[lv] != 0) second -= (double)v_all[lv] / (double)temp * Math.Log((double)v_all[lv] / (double)temp, 2); //calcolo l'entropia
+                                    if (v_all[lv] != 0) entropy -= (double)v_all[lv] / (double)temp * Math.Log((double)v_all[lv] / (double)temp, 2); //calcolo l'entropia
                                 }
-                                if (p_value[nzelid[ialllfile] + nzelid[ialllfile2] * lent] >= second){
+                                if (p_value[nzelid[ialllfile] + nzelid[ialllfile2] * lent] >= entropy){
                                     countctr[nzelid[ialllfile] + nzelid[ialllfile2] * lent]++;}
                             }
                             try
                             {
                                 double rt = ((double)(ialllfile2 + 1)) / (double)delen * 100;
-                                int bjii2 = (int)Math.Floor(rt);
-                                updateProgressbar(bjii2, progressBar1);
-                                updatetextbox(bjii2.ToString() + "%", perc);
+                                int percent = (int)Math.Floor(rt);
+                                updateProgressbar(percent, progressBar1);
+                                updatetextbox(percent.ToString() + "%", perc);
                             }
                             catch
                             {
@@ -763,8 +763,8 @@ namespace ToolConnect{
                         // Overall progress over all sets. The unrounded percentage is what the
                         // text box shows.
                         double rt = (double)progresso / (double)total_number_of_experimental_set * 100;
-                        int bjii2 = (int)Math.Floor(rt);
-                        updateProgressbar(bjii2, progressBar2);
+                        int percent = (int)Math.Floor(rt);
+                        updateProgressbar(percent, progressBar2);
                         updatetextbox(rt.ToString() + "%", perc2);
                     }
                     catch
@@ -785,10 +785,10 @@ namespace ToolConnect{
 
             // The log is written once, next to the first experiment, after all sets. address and
             // id_el hold the values of the last set processed.
-            string foldersecondup = Directory.GetParent(form.experiments2[0]).ToString();
+            string log_folder = Directory.GetParent(form.experiments2[0]).ToString();
 
-            Directory.CreateDirectory(foldersecondup);
-            FileStream i6 = new FileStream(foldersecondup + "\\Log_JE.txt", FileMode.Create);
+            Directory.CreateDirectory(log_folder);
+            FileStream i6 = new FileStream(log_folder + "\\Log_JE.txt", FileMode.Create);
             StreamWriter io5 = new StreamWriter(i6);
             io5.WriteLine("Parameters used in the correlation analysis");
             io5.WriteLine();
@@ -958,8 +958,8 @@ namespace ToolConnect{
         private void button2_Click(object sender, EventArgs e)
         {
             // Opens the folder where Log_JE.txt is written.
-            string second = Directory.GetParent(form.experiments2[0]).ToString();
-            System.Diagnostics.Process.Start(second);
+            string log_folder = Directory.GetParent(form.experiments2[0]).ToString();
+            System.Diagnostics.Process.Start(log_folder);
 
 
         }

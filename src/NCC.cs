@@ -367,10 +367,10 @@ namespace ToolConnect
 
 
             // Set the Culture.
-            CultureInfo MyCultureInfo5 = new CultureInfo("en-US");
+            CultureInfo culture = new CultureInfo("en-US");
 
             // Set the Current Culture to the new Culture.
-            Thread.CurrentThread.CurrentCulture = MyCultureInfo5;
+            Thread.CurrentThread.CurrentCulture = culture;
 
             int file_recording_type = 0; // 0 for the .txt files and 1 for .bin
 
@@ -690,13 +690,13 @@ namespace ToolConnect
 
 
 
-            string numbers = Directory.GetParent(form.experiments2[0]).ToString();
-            Directory.CreateDirectory(numbers);
+            string log_folder = Directory.GetParent(form.experiments2[0]).ToString();
+            Directory.CreateDirectory(log_folder);
 
             // The log goes next to the experiment folders and is overwritten on each run. address
             // and id_el still hold the last set processed, so the folder and electrodes listed are
             // those of that set.
-            FileStream bu_w = new FileStream(numbers+"\\Log_PC_CC.txt", FileMode.Create);
+            FileStream bu_w = new FileStream(log_folder+"\\Log_PC_CC.txt", FileMode.Create);
             StreamWriter wr_t = new StreamWriter(bu_w);
 
 
@@ -750,8 +750,8 @@ namespace ToolConnect
         private void compute_cross_time(DoWorkEventArgs e, int L, float mfr, float window, int[] silenti, int number_bins, int bin_samples, string address, int nchNS, float bin, float fs, int nsamples, int n, LibraryRalmetec.add_on_function to_sort_electrodes, int[] non_silent, int max_range_to_look_for_correlation_peak, double n_thresh)
         {
 
-            CultureInfo MyCultureInfo5 = new CultureInfo("en-US");
-            Thread.CurrentThread.CurrentCulture = MyCultureInfo5;
+            CultureInfo culture = new CultureInfo("en-US");
+            Thread.CurrentThread.CurrentCulture = culture;
 
 
             string set_name = Path.GetFileName(address);
@@ -1353,8 +1353,8 @@ namespace ToolConnect
         private void compute_cross_time_2(DoWorkEventArgs e, int L, float mfr, float window, int[] silenti, int number_bins, int bin_samples, string address, int nchNS, float bin, float fs, int nsamples, int n, LibraryRalmetec.add_on_function to_sort_electrodes, int[] non_silent, int max_range_to_look_for_correlation_peak, double n_thresh)
         {
 
-            CultureInfo MyCultureInfo5 = new CultureInfo("en-US");
-            Thread.CurrentThread.CurrentCulture = MyCultureInfo5;
+            CultureInfo culture = new CultureInfo("en-US");
+            Thread.CurrentThread.CurrentCulture = culture;
 
 
             string set_name = Path.GetFileName(address);
@@ -2163,11 +2163,11 @@ namespace ToolConnect
 
 
 
-            string numbers = Directory.GetParent(form.experiments2[0]).ToString();
+            string log_folder = Directory.GetParent(form.experiments2[0]).ToString();
 
 
 
-            Process.Start(numbers);
+            Process.Start(log_folder);
 
 
 

@@ -416,7 +416,7 @@ namespace ToolConnect
             // gives 10.
             int range_to_look_for_correlation_peak = (int)(Math.Truncate(range_to_look_for_correlation_peak_ms * fs / 1000.0f + 0.5));
 
-            int percent_of_experiments_checkpoint = 0;
+            int sets_done = 0;
 
             num_exp = 0;
 
@@ -642,14 +642,14 @@ namespace ToolConnect
 
 
 
-                    percent_of_experiments_checkpoint++;
+                    sets_done++;
                     try
                     {
 
                         // Overall progress as a fraction of all sets. The bar gets the floor,
                         // while the text keeps full precision, e.g. 1 of 3 shows
                         // 33.3333333333333%.
-                        double per2 = (double)percent_of_experiments_checkpoint / (double)total_number_of_experimental_set * 100.0;
+                        double per2 = (double)sets_done / (double)total_number_of_experimental_set * 100.0;
                         int DONE2 = (int)Math.Floor(per2);
                         updateProgressbar(DONE2, progressBar3);
                         updatetextbox(Convert.ToString(per2) + "%", perc3);
@@ -977,7 +977,7 @@ namespace ToolConnect
 
                 while (i2 < i1 + 1)
                 {
-                    int non_si = 0;
+                    int bookmark = 0;
 
 
 
@@ -1038,15 +1038,15 @@ namespace ToolConnect
                         }
 
 
-                        while (start_j < start_positions[i_2] + jmax || non_si != 0)
+                        while (start_j < start_positions[i_2] + jmax || bookmark != 0)
                         {
 
 
 
-                            if (non_si != 0 && start_j == start_positions[i_2] + jmax)
+                            if (bookmark != 0 && start_j == start_positions[i_2] + jmax)
                             {
-                                start_j = non_si;
-                                non_si = 0;
+                                start_j = bookmark;
+                                bookmark = 0;
                                 index_time++;
 
                                 if (index_time == imax + start_positions[i_1])
@@ -1063,10 +1063,10 @@ namespace ToolConnect
                             if (final_spike_train[start_j] > final_spike_train[index_time] + L)
                             {
 
-                                if (non_si != 0)
+                                if (bookmark != 0)
                                 {
-                                    start_j = non_si;
-                                    non_si = 0;
+                                    start_j = bookmark;
+                                    bookmark = 0;
 
                                 }
 
@@ -1106,7 +1106,7 @@ namespace ToolConnect
                             XYauto[final_spike_train[start_j] - final_spike_train[index_time] + L]++;
 
 
-                            if (non_si != 0)
+                            if (bookmark != 0)
                             {
                                 start_j++;
 
@@ -1123,7 +1123,7 @@ namespace ToolConnect
                             else if (final_spike_train[start_j] >= final_spike_train[index_time + 1] - L && final_spike_train[start_j] <= final_spike_train[index_time + 1] + L)
 
                             {
-                                non_si = start_j;
+                                bookmark = start_j;
 
                                 start_j++;
 
@@ -1265,10 +1265,10 @@ namespace ToolConnect
             if ( checkBox2.Checked)
             {
                 double[] LXX_withoutzeros = to_elect.nonzeros(LXX);
-                double dept = LXX_withoutzeros.Mean() + n_thresh * LXX_withoutzeros.StandardDeviation();
+                double cut_off = LXX_withoutzeros.Mean() + n_thresh * LXX_withoutzeros.StandardDeviation();
 
                 for (int i = 0; i < electrodes_numbers * electrodes_numbers; i++)
-                    if (LXX[i] < dept)
+                    if (LXX[i] < cut_off)
                         LXX[i] = 0;
             }
 
@@ -1614,7 +1614,7 @@ namespace ToolConnect
                 // diagonal is skipped.
                 while (i2 < i1 + 1)
                 {
-                    int non_si = 0;
+                    int bookmark = 0;
 
 
 
@@ -1719,10 +1719,10 @@ namespace ToolConnect
 
 
                         // Sweep over both ascending bin trains. For each reference bin, every i_2
-                        // bin within ±L adds to the correlogram. non_si bookmarks the first i_2
+                        // bin within ±L adds to the correlogram. bookmark marks the first i_2
                         // bin that also lies within ±L of the next reference bin, so the scan
                         // rewinds there instead of to the start. 0 means no bookmark is held.
-                        while (start_j < start_positions[i_2] + jmax || non_si != 0)
+                        while (start_j < start_positions[i_2] + jmax || bookmark != 0)
                         {
 
 
@@ -1730,10 +1730,10 @@ namespace ToolConnect
                             // i_2 is exhausted while a bookmark exists: rewind to it and move to
                             // the next reference bin. When the references also run out, parking
                             // start_j at the end with no bookmark ends the loop.
-                            if (non_si != 0 && start_j == start_positions[i_2] + jmax)
+                            if (bookmark != 0 && start_j == start_positions[i_2] + jmax)
                             {
-                                start_j = non_si;
-                                non_si = 0;
+                                start_j = bookmark;
+                                bookmark = 0;
                                 index_time++;
 
                                 if (index_time == imax + start_positions[i_1])
@@ -1753,10 +1753,10 @@ namespace ToolConnect
                             if (final_spike_train[start_j] > final_spike_train[index_time] + L)
                             {
 
-                                if (non_si != 0)
+                                if (bookmark != 0)
                                 {
-                                    start_j = non_si;
-                                    non_si = 0;
+                                    start_j = bookmark;
+                                    bookmark = 0;
 
                                 }
 
@@ -1804,7 +1804,7 @@ namespace ToolConnect
                             // Once a bookmark is held, just scan on. Otherwise the last reference
                             // bin is tested before index_time + 1 is read, so that read stays
                             // inside this electrode's run.
-                            if (non_si != 0)
+                            if (bookmark != 0)
                             {
                                 start_j++;
 
@@ -1821,7 +1821,7 @@ namespace ToolConnect
                             else if (final_spike_train[start_j] >= final_spike_train[index_time + 1] - L && final_spike_train[start_j] <= final_spike_train[index_time + 1] + L)
 
                             {
-                                non_si = start_j;
+                                bookmark = start_j;
 
                                 start_j++;
 
@@ -2017,10 +2017,10 @@ namespace ToolConnect
             if (checkBox2.Checked)
             {
                 double[] LXX_withoutzeros = to_elect.nonzeros(LXX);
-                double dept = LXX_withoutzeros.Mean() + n_thresh * LXX_withoutzeros.StandardDeviation();
+                double cut_off = LXX_withoutzeros.Mean() + n_thresh * LXX_withoutzeros.StandardDeviation();
 
                 for (int i = 0; i < electrodes_numbers * electrodes_numbers; i++)
-                    if (LXX[i] < dept)
+                    if (LXX[i] < cut_off)
                         LXX[i] = 0;
             }
 

@@ -423,9 +423,9 @@ namespace ToolConnect{
                     int max_range = int.Parse(textBox4.Text);
                     int[] v_all = new int[max_range];
                     int second_file_pos;
-                    int pos1fileid;
+                    int second_file_length;
 
-                    int pos2fileid;
+                    int first_file_length;
                     int temp;
                     // With 0 the surrogate loop body never runs and countctr stays 0.
                     int iterations_number_surr = int.Parse(textBox5.Text);
@@ -447,8 +447,8 @@ namespace ToolConnect{
                             
                             second_file_pos = first_per_file[ialllfile2];
                             tot = first_per_file[ialllfile];
-                            pos1fileid = nzdlen[ialllfile2]; //mi dice quanti elementi sono nello 2 treino
-                            pos2fileid = nzdlen[ialllfile]; //mi dice quanti elementi sono nello 1 treino
+                            second_file_length = nzdlen[ialllfile2]; //mi dice quanti elementi sono nello 2 treino
+                            first_file_length = nzdlen[ialllfile]; //mi dice quanti elementi sono nello 1 treino
                             entropy = 0;
                             temp = 0;
                             // Distinct trains always have distinct start offsets, so equal offsets
@@ -459,10 +459,10 @@ namespace ToolConnect{
                             // The first reference spike only pairs with target spikes strictly
                             // later than it. Later reference spikes also accept a delay of zero.
                             // The scan stops at the end of the target train.
-                            for (; tot < first_per_file[ialllfile] + pos2fileid && peakval[tot] <= peakval[second_file_pos]; tot++) ; //aspetto che il tempo del picco del primo tren superi quello del 2
+                            for (; tot < first_per_file[ialllfile] + first_file_length && peakval[tot] <= peakval[second_file_pos]; tot++) ; //aspetto che il tempo del picco del primo tren superi quello del 2
                             // The loop ends when the target train runs out, or when tot is moved
                             // to its end because the reference train ran out.
-                            while (tot < first_per_file[ialllfile] + pos2fileid)
+                            while (tot < first_per_file[ialllfile] + first_file_length)
                             {
 
 
@@ -478,9 +478,9 @@ namespace ToolConnect{
                                     {
                                         v_all[temp]++;
                                         second_file_pos++; //avanti con i picchi del tren 2
-                                        if (second_file_pos == pos1fileid + first_per_file[ialllfile2])
+                                        if (second_file_pos == second_file_length + first_per_file[ialllfile2])
                                         { //se raggiungo la fine del file all'altro giro, ricomincio dal primo elemento di quel file...
-                                            tot = pos2fileid + first_per_file[ialllfile];
+                                            tot = first_file_length + first_per_file[ialllfile];
                                             continue;
                                         }
                                         else
@@ -497,9 +497,9 @@ namespace ToolConnect{
                                         // A delay of max_range bins or more is not counted, but
                                         // the reference spike is still used up.
                                         second_file_pos++;
-                                        if (second_file_pos == pos1fileid + first_per_file[ialllfile2])
+                                        if (second_file_pos == second_file_length + first_per_file[ialllfile2])
                                         {  //se raggiungo la fine del file dell'altro tren
-                                            tot = pos2fileid + first_per_file[ialllfile];
+                                            tot = first_file_length + first_per_file[ialllfile];
                                             continue;
                                         }
                                         else
@@ -620,15 +620,15 @@ namespace ToolConnect{
 
                                 second_file_pos = first_per_file[ialllfile];
                                 tot = first_per_file[ialllfile2];
-                                pos1fileid = nzdlen[ialllfile]; //mi dice quanti elementi sono nello 2 treino
-                                pos2fileid = nzdlen[ialllfile2]; //mi dice quanti elementi sono nello 1 treino
+                                second_file_length = nzdlen[ialllfile]; //mi dice quanti elementi sono nello 2 treino
+                                first_file_length = nzdlen[ialllfile2]; //mi dice quanti elementi sono nello 1 treino
                                 entropy = 0;
                                 temp = 0;
                                 if (tot == second_file_pos) continue; //nel caso il primo file per caso sia uno di quelli zero
                                 for (int ll = 0; ll < max_range; ll++) v_all[ll] = 0;
 
-                                for (; tot < first_per_file[ialllfile2] + pos2fileid && peakval[tot] <= peakval[second_file_pos]; tot++) ; //aspetto che il tempo del picco del primo tren superi quello del 2
-                                while (tot < first_per_file[ialllfile2] + pos2fileid)
+                                for (; tot < first_per_file[ialllfile2] + first_file_length && peakval[tot] <= peakval[second_file_pos]; tot++) ; //aspetto che il tempo del picco del primo tren superi quello del 2
+                                while (tot < first_per_file[ialllfile2] + first_file_length)
                                 {
 
 
@@ -644,9 +644,9 @@ namespace ToolConnect{
                                         {
                                             v_all[temp]++;
                                             second_file_pos++; //avanti con i picchi del tren 2
-                                            if (second_file_pos == pos1fileid + first_per_file[ialllfile])
+                                            if (second_file_pos == second_file_length + first_per_file[ialllfile])
                                             { //se raggiungo la fine del file all'altro giro, ricomincio dal primo elemento di quel file...
-                                                tot = pos2fileid + first_per_file[ialllfile2];
+                                                tot = first_file_length + first_per_file[ialllfile2];
                                                 continue;
                                             }
                                             else
@@ -658,9 +658,9 @@ namespace ToolConnect{
                                         else
                                         { //se invece la distanza tra i 2 picchi è maggiore dell'intervallo di ricerca...
                                             second_file_pos++;
-                                            if (second_file_pos == pos1fileid + first_per_file[ialllfile])
+                                            if (second_file_pos == second_file_length + first_per_file[ialllfile])
                                             {  //se raggiungo la fine del file dell'altro tren
-                                                tot = pos2fileid + first_per_file[ialllfile2];
+                                                tot = first_file_length + first_per_file[ialllfile2];
                                                 continue;
                                             }
                                             else

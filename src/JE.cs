@@ -200,7 +200,7 @@ namespace ToolConnect{
                 {
 
 
-                    address = folders_experiments[num_set].ToString();
+                    address = folders_experiments[num_set];
                     string[] elfiles = Directory.GetFiles(address);
                     string[] elname = new string[elfiles.Length];
 
@@ -742,7 +742,7 @@ namespace ToolConnect{
                             else
                             {
                                 io4.Write((p_value[l2].ToString() + (char)9).Replace(",", "."));
-                                io4bis.Write((double)p_value[l2]);
+                                io4bis.Write(p_value[l2]);
                             }
                             io88a.Write((int)countctr[l2]);
                             io88.Write((int)cISI[l2]);

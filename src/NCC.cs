@@ -456,7 +456,7 @@ namespace ToolConnect
                 while (num_set < numb)
                 {
 
-                    address = experimental_sets[num_set].ToString();
+                    address = experimental_sets[num_set];
 
 
 

@@ -2137,27 +2137,27 @@ namespace ToolConnect
 
 
 
-            float low_minimum_firing_rate;
-            float high_minimum_firing_rate;
-            float n;
+            float fs;
+            float mfr;
+            float bin;
 
-            float t;
+            float window;
 
 
-            low_minimum_firing_rate = float.Parse(textBox7.Text);
-            t = float.Parse(textBox4.Text);
-            high_minimum_firing_rate = float.Parse(textBox2.Text);
-            float tt = float.Parse(textBox6.Text);
+            fs = float.Parse(textBox7.Text);
+            window = float.Parse(textBox4.Text);
+            mfr = float.Parse(textBox2.Text);
+            float range_to_look_for_correlation_peak_ms = float.Parse(textBox6.Text);
 
             try
             {
-                n = float.Parse(textBox5.Text);
+                bin = float.Parse(textBox5.Text);
 
 
             }
             catch
             {
-                n = 1000.0f / low_minimum_firing_rate;
+                bin = 1000.0f / fs;
 
             }
 
